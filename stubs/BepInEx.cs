@@ -70,11 +70,13 @@ namespace BepInEx.Configuration
 
         public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, string description)
         {
-            var entry = new ConfigEntry<T>(this, inFile.TryGetValue((section, key), out var text)
+            var inThisFile = inFile.TryGetValue((section, key), out var text);
+            var entry = new ConfigEntry<T>(this, inThisFile
                 ? (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture)
                 : defaultValue);
             entries.Add((section, key, description, () => entry.Value));
-            Save();
+            if (!inThisFile)
+                Save();
             return entry;
         }
 
