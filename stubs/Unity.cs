@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine, plain: objects that FindObjectOfType finds, transforms, vectors, a camera and its layers.
+using Il2CppInterop.Runtime.InteropTypes;
+
 namespace UnityEngine
 {
     public class Object : Il2CppObjectBase
