@@ -55,7 +55,7 @@ namespace DynamikaCameraSettings
         {
             Log = base.Log;
 
-            Log.LogInfo($"Plugin {"DynamikaCameraSettings"} is loaded!");
+            Log.LogInfo("Plugin DynamikaCameraSettings is loaded!");
 
             // Defaults
             Default_TargetDistance = Config.Bind("Default", "TargetDistance", 0.8f, $"Default.TargetDistance");
