@@ -19,7 +19,7 @@ namespace DynamikaCameraSettings
     [BepInPlugin("DynamikaCameraSettings", "DynamikaCameraSettings", "1.0.1")]
     public class Plugin : BasePlugin
     {
-        internal static ManualLogSource Log;
+        internal static new ManualLogSource Log;
 
         internal static Harmony harmonyInstance;
 
