@@ -119,48 +119,48 @@ namespace DynamikaCameraSettings
         public static void DynamikaCharacter_Awake(DynamikaCharacter __instance)
         {
             // Sprinting
-            MovementModule movementModule = __instance.GetMovementModule<Sprinting>();
-            CinematikaSettingsOverride cameraSetting = movementModule.GetExtension<CinematikaSettingsOverride>();
-            DynamikaCamera.CameraSetting _cameraSetting = cameraSetting._settingsOverride;
+            MovementModule sprintingModule = __instance.GetMovementModule<Sprinting>();
+            CinematikaSettingsOverride sprintingExtension = sprintingModule.GetExtension<CinematikaSettingsOverride>();
+            DynamikaCamera.CameraSetting _cameraSetting = sprintingExtension._settingsOverride;
             _cameraSetting._targetDistance = _cameraSetting._targetDistanceAtVerticalLimits = Sprinting_TargetDistance.Value;
             _cameraSetting._shoulderModifier = Sprinting_ShoulderModifier.Value;
             _cameraSetting._upModifier = Sprinting_UpModifier.Value;
-            cameraSetting._settingsOverride = _cameraSetting;
+            sprintingExtension._settingsOverride = _cameraSetting;
 
             // Climbing
-            MovementModule movementModule2 = __instance.GetMovementModule<Climbing>();
-            CinematikaSettingsOverride cameraSetting2 = movementModule2.GetExtension<CinematikaSettingsOverride>();
-            _cameraSetting = cameraSetting2._settingsOverride;
+            MovementModule climbingModule = __instance.GetMovementModule<Climbing>();
+            CinematikaSettingsOverride climbingExtension = climbingModule.GetExtension<CinematikaSettingsOverride>();
+            _cameraSetting = climbingExtension._settingsOverride;
             _cameraSetting._targetDistance = _cameraSetting._targetDistanceAtVerticalLimits = Climbing_TargetDistance.Value;
             _cameraSetting._shoulderModifier = Climbing_ShoulderModifier.Value;
             _cameraSetting._upModifier = Climbing_UpModifier.Value;
-            cameraSetting2._settingsOverride = _cameraSetting;
+            climbingExtension._settingsOverride = _cameraSetting;
         }
 
         [HarmonyPatch(typeof(GrapplingHook), "Awake")]
         [HarmonyPostfix]
         public static void GrapplingHook_Awake(GrapplingHook __instance)
         {
-            CinematikaSettingsOverride cameraSetting = __instance._movementModule.GetExtension<CinematikaSettingsOverride>();
+            CinematikaSettingsOverride extension = __instance._movementModule.GetExtension<CinematikaSettingsOverride>();
 
-            DynamikaCamera.CameraSetting _cameraSetting = cameraSetting._settingsOverride;
+            DynamikaCamera.CameraSetting _cameraSetting = extension._settingsOverride;
             _cameraSetting._targetDistance = _cameraSetting._targetDistanceAtVerticalLimits = GrapplingHook_TargetDistance.Value;
             _cameraSetting._shoulderModifier = GrapplingHook_ShoulderModifier.Value;
             _cameraSetting._upModifier = GrapplingHook_UpModifier.Value;
-            cameraSetting._settingsOverride = _cameraSetting;
+            extension._settingsOverride = _cameraSetting;
         }
 
         [HarmonyPatch(typeof(WingGliderItem), "Awake")]
         [HarmonyPostfix]
         public static void WingGliderItem_Awake(WingGliderItem __instance)
         {
-            CinematikaSettingsOverride cameraSetting = __instance._movementModule.GetExtension<CinematikaSettingsOverride>();
+            CinematikaSettingsOverride extension = __instance._movementModule.GetExtension<CinematikaSettingsOverride>();
 
-            DynamikaCamera.CameraSetting _cameraSetting = cameraSetting._settingsOverride;
+            DynamikaCamera.CameraSetting _cameraSetting = extension._settingsOverride;
             _cameraSetting._targetDistance = _cameraSetting._targetDistanceAtVerticalLimits = WingGliderItem_TargetDistance.Value;
             _cameraSetting._shoulderModifier = WingGliderItem_ShoulderModifier.Value;
             _cameraSetting._upModifier = WingGliderItem_UpModifier.Value;
-            cameraSetting._settingsOverride = _cameraSetting;
+            extension._settingsOverride = _cameraSetting;
         }
 
         [HarmonyPatch(typeof(LocalPlayer), nameof(LocalPlayer.TakeControlOfShip))]
